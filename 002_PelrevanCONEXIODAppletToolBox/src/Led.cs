@@ -1,0 +1,274 @@
+using System;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Drawing;
+using Pelrevan.CONEXIOD.AppletFormHandler;
+
+namespace Pelrevan.CONEXIOD.AppletToolBox
+{
+    /// <summary>
+    /// Round indicator, an ellipse inset by margin pixels on each side. It is filled with OnColor
+    /// or OffColor depending on the on flag.
+    /// </summary>
+    public class Led : UserControl
+    {
+        #region nested types
+
+        public enum LedBlinkMode
+        {
+            None,
+            Blink
+        }
+
+        #endregion
+
+        #region constructors
+
+        public Led()
+        {
+            InitializeComponent();
+
+            // Each Led owns its own Blink, stopped in Dispose.
+            if (blink == null)
+                blink = new Blink();
+        }
+
+        #endregion
+
+        #region other methods
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            on = !on;
+            Invalidate();
+        }
+
+        /// <summary>
+        /// A 20x20 client area with margin 3 draws a 14x14 ellipse.
+        /// </summary>
+        private void Led_Paint(object sender, PaintEventArgs e)
+        {
+            if (on)
+            {
+                e.Graphics.FillEllipse(new SolidBrush(onColor), Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+            }
+            else
+            {
+                e.Graphics.FillEllipse(new SolidBrush(offColor), Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+            }
+
+            e.Graphics.DrawEllipse(new Pen(Color.Black), Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+        }
+
+        /// <summary>
+        /// Disabling replaces OffColor with transparent, so a disabled led in its off phase shows
+        /// only its outline. Enabling it again does not bring the old color back.
+        /// </summary>
+        private void Led_EnabledChanged(object sender, EventArgs e)
+        {
+            if (!Enabled)
+                OffColor = Color.Transparent;
+        }
+
+        private void Led_Load(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Called on Blink's background thread, once every half BlinkInterval, so each full
+        /// interval is one on phase and one off phase.
+        /// </summary>
+        private void blink_Blinked()
+        {
+            on = !on;
+            Invalidate();
+        }
+
+        #endregion
+
+        #region properties
+
+        [DefaultValue(typeof(Color), "Transparent")]
+        public Color OnColor
+        {
+            get { return onColor; }
+            set
+            {
+                if (onColor != value)
+                {
+                    onColor = value;
+                    Invalidate();
+                }
+            }
+        }
+
+        [DefaultValue(typeof(Color), "Transparent")]
+        public Color OffColor
+        {
+            get { return offColor; }
+            set
+            {
+                if (offColor != value)
+                {
+                    offColor = value;
+                    Invalidate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Blink subscribes and starts the thread. Any other mode unsubscribes and stops it. The
+        /// equality check keeps a repeated Blink from subscribing twice. Both paths restart in the
+        /// off phase.
+        /// </summary>
+        [DefaultValue(typeof(LedBlinkMode), "None")]
+        public LedBlinkMode BlinkMode
+        {
+            get { return blinkMode; }
+            set
+            {
+                if (blinkMode != value)
+                {
+                    blinkMode = value;
+
+                    if (blinkMode == LedBlinkMode.Blink)
+                    {
+                        blink.Blinked += blink_Blinked;
+                        blink.Start();
+                    }
+                    else
+                    {
+                        blink.Blinked -= blink_Blinked;
+                        blink.Stop();
+                    }
+                        
+                    on = false;
+
+                    Invalidate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Stored as whole milliseconds, so any fraction of a millisecond is dropped.
+        /// </summary>
+        [DefaultValue(typeof(TimeSpan), "00:00:00.1000000")]
+        public TimeSpan BlinkInterval
+        {
+            get
+            {
+                return TimeSpan.FromMilliseconds(blink.BlinkInterval);
+            }
+            set
+            {
+                blink.BlinkInterval = (int)value.TotalMilliseconds;
+            }
+        }
+
+        #endregion
+
+        #region colors
+
+        private Color onColor;
+        private Color offColor;
+
+        #endregion
+
+        #region members
+
+        private int margin = 3;
+        private LedBlinkMode blinkMode;
+        private bool on;
+
+        private Blink blink;
+
+        #endregion
+
+        private System.ComponentModel.IContainer components;
+
+        /// <summary>
+        /// Ends the blink loop. The thread leaves it at its next flag check, which can come after
+        /// one more Blinked call.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                blink.Stop();
+
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new System.ComponentModel.Container();
+
+            this.SuspendLayout();
+            // 
+            // Led
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "Led";
+            this.Load += new System.EventHandler(this.Led_Load);
+            this.EnabledChanged += new System.EventHandler(this.Led_EnabledChanged);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.Led_Paint);
+            this.ResumeLayout(false);
+        }
+    }
+
+    /// <summary>
+    /// Raises Blinked every BlinkInterval / 2 milliseconds while started. With 500 it fires every
+    /// 250 ms.
+    /// </summary>
+    public class Blink
+    {
+        public event VoidHandler Blinked;
+        public int BlinkInterval = 500;
+        private bool m_Blink;
+        private System.Threading.Thread m_threadTrackingPosition;
+
+        private void BlinkThread()
+        {
+            while (m_Blink)
+            {
+                if (Blinked != null)
+                    Blinked();
+
+                System.Threading.Thread.Sleep(BlinkInterval / 2);
+
+                if (Blinked != null)
+                    Blinked();
+
+                System.Threading.Thread.Sleep(BlinkInterval / 2);
+            }
+        }
+
+        public void Start()
+        {
+            // Repeated calls while running start no second thread.
+            if (!m_Blink)
+            {
+                m_Blink = true;
+                m_threadTrackingPosition = new System.Threading.Thread(BlinkThread);
+                // Background, so the thread does not keep the process alive at exit.
+                m_threadTrackingPosition.IsBackground = true;
+                m_threadTrackingPosition.Start();
+            }
+        }
+
+        /// <summary>
+        /// Only clears the flag. The thread finishes its current sleep before it exits.
+        /// </summary>
+        public void Stop()
+        {
+            m_Blink = false;
+        }
+    }
+}
