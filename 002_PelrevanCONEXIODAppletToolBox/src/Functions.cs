@@ -318,5 +318,30 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         }
     }
 
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCode("xsd", "2.0.50727.1432")]
+    [System.Xml.Serialization.XmlType(AnonymousType = true)]
+    public enum MouseParametersMouseButton
+    {
+        Left,
+        Middle,
+        Right,
+        XButton1,
+        XButton2,
+    }
+
+    [System.Serializable]
+    [System.CodeDom.Compiler.GeneratedCode("xsd", "2.0.50727.1432")]
+    [System.Xml.Serialization.XmlType(AnonymousType = true)]
+    public enum MouseParametersMouseEvent
+    {
+        Click,
+        DoubleClick,
+        Down,
+        Up,
+        Wheelup,
+        Wheeldown,
+    }
+
     #endregion
 }
