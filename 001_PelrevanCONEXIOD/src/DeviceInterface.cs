@@ -19,6 +19,7 @@ namespace Pelrevan.CONEXIOD
         public const int TIMEOUT_MA = 120000;    //timeout for MA command is set to 120s
         private int m_controllerAddress = 1;
         private bool m_CommunicationIsStopped = true;
+        private bool m_disconnecting = false;
 
         private AppletFormInterface.IAppletBaseForm m_formInterface = null;
         private CommandInterfaceConexIOD.ConexIOD m_ConexInterface = null;
@@ -933,7 +934,7 @@ namespace Pelrevan.CONEXIOD
             try
             {
                 //check the number of analog output
-                if (number < 0 || number > NB_ANALOG_IO)
+                if (number < 1 || number > NB_ANALOG_IO)
                 {
                     m_formInterface.ConexLog.Error(m_formInterface.LogSource, System.Reflection.MethodBase.GetCurrentMethod().Name + " " + Resources.ParameterOutOfRange);
 
@@ -986,7 +987,7 @@ namespace Pelrevan.CONEXIOD
             try
             {
                 //check the number of analog output
-                if (number < 0 || number > NB_ANALOG_IO)
+                if (number < 1 || number > NB_ANALOG_IO)
                 {
                     m_formInterface.ConexLog.Error(m_formInterface.LogSource, System.Reflection.MethodBase.GetCurrentMethod().Name + " "+ Resources.ParameterOutOfRange);
 
@@ -1279,11 +1280,12 @@ namespace Pelrevan.CONEXIOD
 
         /// <summary>
         /// This check has a side effect. Any non-zero result while communication is open calls
-        /// Disconnect, so one failed query ends the session. Callers get false either way.
+        /// Disconnect, so one failed query ends the session; the queries Disconnect itself makes
+        /// do not call it again. Callers get false either way.
         /// </summary>
         private bool IsQuerySuccess(int queryResult)
         {
-            if ((queryResult != 0) && m_CommunicationIsStopped == false)
+            if ((queryResult != 0) && m_CommunicationIsStopped == false && !m_disconnecting)
             {
                 Disconnect();
             }
@@ -1397,6 +1399,7 @@ namespace Pelrevan.CONEXIOD
             //if controller has replied import last status and configuration and ask to close
             if (this.m_ConexInterface != null && m_CommunicationIsStopped == false)
             {
+                m_disconnecting = true;
                 //Call all the updating functions to update CONEX status
                 UpdateControllerStatus();
                 UpdateDigitalInputs();
@@ -1405,6 +1408,7 @@ namespace Pelrevan.CONEXIOD
                 UpdateAnalogOutputs();
 
                 this.m_ConexInterface.CloseInstrument();
+                m_disconnecting = false;
             }
             // This is set unconditionally, so after Disconnect the object always reports closed,
             // even if no instrument was open.
