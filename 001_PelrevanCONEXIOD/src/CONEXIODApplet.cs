@@ -42,7 +42,7 @@ namespace  Pelrevan.CONEXIOD
         /// </summary>
         public CONEXIODApplet()
         {
-            m_ConexDevice = new DeviceInterface();
+            m_ConexDevice = new DeviceInterface(Properties.Resources.InstrumentType);
             m_strAppletName = "Pelrevan CONEX-IOD";
             // Base folder is the parent of the folder holding this assembly, so a build in
             // "<base>\Bin" reads its config from "<base>\Config\".
@@ -70,7 +70,7 @@ namespace  Pelrevan.CONEXIOD
             m_Main.FormInterface = this;
             // Any change in connection state takes the form back to Setup and disables the
             // diagnostic buttons.
-            m_ConexDevice.ConnectionChanged += new DeviceInterface.ChangedConnectionHandler(Device_ConnectionChanged);
+            m_ConexDevice.ConnectionChanged += new AppletFormHandler.ChangedConnectionHandler(Device_ConnectionChanged);
             m_setListBoxDelegate = new SetListboxStatusValue(UpdateStatusListbox);
         }
         #endregion
