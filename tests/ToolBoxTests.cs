@@ -75,7 +75,7 @@ namespace Pelrevan.CONEXIOD.Tests
             {
                 selection.initialise(new[] { "", "COM3: IO controller", null, "COM4" }, "Select");
                 Assert.Equal("COM3", selection.m_strCOMPortName);
-                Assert.Equal(1, Find<ComboBox>(selection).Items.Count);
+                Assert.Single(Find<ComboBox>(selection).Items);
             }
         }
 
@@ -89,7 +89,7 @@ namespace Pelrevan.CONEXIOD.Tests
                 form.InsertTextInStatusListBox(string.Empty);
                 form.InsertTextInStatusListBox("Error kept");
                 ListBox status = Find<ListBox>(form, "listBoxStatus");
-                Assert.Equal(1, status.Items.Count);
+                Assert.Single(status.Items);
                 Assert.EndsWith(" - Error kept", status.Items[0].ToString());
             }
         }

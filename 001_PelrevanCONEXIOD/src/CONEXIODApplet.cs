@@ -662,6 +662,7 @@ namespace  Pelrevan.CONEXIOD
         /// <param name="e">Event args</param>
         private void buttonSendFileCmdsX_Click(System.Object sender, System.EventArgs e)
         {
+            buttonSendFileCmds(m_Main);
         }
 
         /// <summary>
