@@ -484,8 +484,10 @@ namespace  Pelrevan.CONEXIOD
         {
             if (m_configManager != null && m_xmlGridsetup != null)
             {
-                // The grid writes the edited XML to the file before the values below are applied.
+                // The grid writes the edited XML to the file, which is read again before the values
+                // below are applied.
                 m_xmlGridsetup.BtnSave_Click();
+                m_configManager.loadConfiguration(m_configurationXMLFullPath);
 
                 // The logging level is re-applied so a level changed in setup takes effect without
                 // a restart.
