@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Pelrevan.CONEXIOD.AppletToolBox;
 using Xunit;
@@ -17,7 +18,7 @@ namespace Pelrevan.CONEXIOD.Tests
                 Assert.Equal("Test applet", applet.Form.Text);
                 Assert.True(applet.Get<StateButton>("buttonReset").Enabled);
                 AppletHarness.Pump(600);
-                Assert.Contains("|Ready|", LabelTexts(applet.Main));
+                Assert.Contains(applet.Main.Controls.OfType<Label>(), label => label.Text == "Ready");
             }
         }
 
@@ -75,16 +76,6 @@ namespace Pelrevan.CONEXIOD.Tests
                 Assert.Equal(0.0.ToString("F4"), applet.Get<TextBox>("textBoxAnalogInput1").Text);
                 Assert.Equal(Color.DarkGray, applet.Get<Led>("ledDigitalInput1").OffColor);
             }
-        }
-
-        private static string LabelTexts(Control parent)
-        {
-            string texts = "|";
-            foreach (Control control in parent.Controls)
-            {
-                texts += control is Label ? control.Text + "|" : string.Empty;
-            }
-            return texts;
         }
     }
 }

@@ -110,7 +110,7 @@ namespace Pelrevan.CONEXIOD
         /// <summary>
         /// The device raises its events on the polling thread: they are posted to the UI thread.
         /// </summary>
-        private bool PostToUiThread(Delegate method, object argument)
+        private bool PostToUiThread(Delegate method, params object[] arguments)
         {
             if (!InvokeRequired)
             {
@@ -118,36 +118,37 @@ namespace Pelrevan.CONEXIOD
             }
             if (IsHandleCreated && !IsDisposed)
             {
-                BeginInvoke(method, argument is Array ? ((Array)argument).Clone() : argument);
+                // The device goes on writing into its arrays, so the UI thread gets copies.
+                for (int i = 0; i < arguments.Length; i++)
+                {
+                    if (arguments[i] is Array)
+                    {
+                        arguments[i] = ((Array)arguments[i]).Clone();
+                    }
+                }
+                BeginInvoke(method, arguments);
             }
             return true;
         }
 
         private void Device_ControllerStateChanged(string error, int state)
         {
-            if (InvokeRequired)
+            if (PostToUiThread(new ChangedStateHandler(Device_ControllerStateChanged), error, state))
             {
-                if (IsHandleCreated && !IsDisposed)
-                {
-                    BeginInvoke(new ChangedStateHandler(Device_ControllerStateChanged), error, state);
-                }
                 return;
             }
 
             if (m_device.IsReady())
             {
-                ledState.SetLedState(COLOR_ON, COLOR_ON, Led.LedBlinkMode.None, ledState.BlinkInterval, true, error);
-                labelState.Text = "Ready";
+                ShowState(COLOR_ON, "Ready", error);
             }
             else if (m_device.IsInConfiguration())
             {
-                ledState.SetLedState(Color.Orange, Color.Orange, Led.LedBlinkMode.None, ledState.BlinkInterval, true, error);
-                labelState.Text = "Configuration";
+                ShowState(Color.Orange, "Configuration", error);
             }
             else
             {
-                ledState.SetLedState(Color.Red, Color.Red, Led.LedBlinkMode.None, ledState.BlinkInterval, true, error);
-                labelState.Text = "Not ready";
+                ShowState(Color.Red, "Not ready", error);
             }
         }
 
@@ -207,8 +208,7 @@ namespace Pelrevan.CONEXIOD
                 SetControlsEnabled(!isStopped);
                 if (isStopped)
                 {
-                    ledState.SetLedState(Color.Red, Color.Red, Led.LedBlinkMode.None, ledState.BlinkInterval, true, string.Empty);
-                    labelState.Text = "Not connected";
+                    ShowState(Color.Red, "Not connected", string.Empty);
                 }
             }
         }
@@ -272,6 +272,15 @@ namespace Pelrevan.CONEXIOD
             {
                 control.Enabled = enabled;
             }
+        }
+
+        /// <summary>
+        /// Lights the state led in one steady color, with the controller's error as its tooltip.
+        /// </summary>
+        private void ShowState(Color color, string text, string error)
+        {
+            ledState.SetLedState(color, color, Led.LedBlinkMode.None, ledState.BlinkInterval, true, error);
+            labelState.Text = text;
         }
 
         private static void ShowLeds(Led[] leds, bool[] values)
