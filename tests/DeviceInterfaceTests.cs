@@ -35,6 +35,23 @@ namespace Pelrevan.CONEXIOD.Tests
         }
 
         [Fact]
+        public void AnOutputModeWithALeadingZeroIsRead()
+        {
+            using (AppletHarness applet = new AppletHarness("COM1"))
+            {
+                DeviceInterface device = applet.Main.Device;
+                // The controller answers "1CO01", which reads as the number 1.
+                object conex = typeof(DeviceInterface).GetField("m_ConexInterface", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device);
+                object controller = conex.GetType().GetField("m_controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(conex);
+                controller.GetType().GetField("m_analogOutputModes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, "01");
+
+                device.UpdateAnalogOutputMode();
+
+                Assert.Equal(new[] { 0, 1 }, device.CurrentAnalogOutputMode);
+            }
+        }
+
+        [Fact]
         public void AFailedQueryDisconnects()
         {
             using (AppletHarness applet = new AppletHarness("COM1"))

@@ -391,6 +391,9 @@ namespace Pelrevan.CONEXIOD
                 //start polling
                 if (!m_pollingFlag)
                 {
+                    // The flag is raised before the thread starts, so a second call or StopApplet
+                    // made before the thread runs sees polling as started.
+                    m_pollingFlag = true;
                     // The busy flag is cleared before the thread starts, so the first poll cycle
                     // is not rejected.
                     m_pollingThreadBusy = false;
@@ -666,8 +669,8 @@ namespace Pelrevan.CONEXIOD
         {
             try
             {
-                // The polling flag is raised by the thread itself, not by StartPolling. Until this
-                // line runs, StopApplet sees polling as stopped.
+                // StartPolling has raised the flag before starting this thread; poll, being
+                // public, raises it again for a caller that runs it directly.
                 m_pollingFlag = true;
                 // State and error are reset at the start of each polling session. The first TS
                 // reply therefore always differs and raises ControllerStateChanged.
@@ -1044,7 +1047,7 @@ namespace Pelrevan.CONEXIOD
                 if (IsQuerySuccess(queryResult))
                 {
                     //convert the number to 2 if at the beginning it is not two (for example if the return value is 1 the return will be "1" but we want to have 2 digits)
-                    string stringToConvert = readBit.ToString();
+                    string stringToConvert = readBit.ToString("00");
                     //if the return value is in 2 digit (like "11")
                     if (stringToConvert.Length == 2)
                     {
@@ -1375,9 +1378,10 @@ namespace Pelrevan.CONEXIOD
                     else
                     {
                         ((AppletFormInterface.IStatusContainer)m_formInterface).InsertTextInStatusListBox(string.Format("({0}: {1}) {2}", this.ShortName, this.InstrumentKey, Resources.Communication_Initialization_Fail));
-                        // This has no effect on an open session here, because communication is
-                        // still marked stopped. It still logs the stopped message and raises
-                        // ConnectionChanged.
+                        // Communication is still marked stopped, so Disconnect would not close the
+                        // instrument opened above; it is closed here. Disconnect still logs the
+                        // stopped message and raises ConnectionChanged.
+                        this.m_ConexInterface.CloseInstrument();
                         Disconnect();
                     }
                 }

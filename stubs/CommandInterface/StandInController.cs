@@ -20,7 +20,6 @@ namespace CommandInterfaceConexIOD
         private const string ERROR_RANGE = "C Parameter out of range";
         private const string STATE_READY = "32";
         private const string ERROR_FLAGS = "0000";
-        private const string ANALOG_OUTPUT_MODES = "11";
 
         #endregion
 
@@ -31,6 +30,7 @@ namespace CommandInterfaceConexIOD
         private int m_digitalOutputs;
         private readonly double[] m_analogOutputs = new double[2];
         private string m_error = NO_ERROR;
+        private string m_analogOutputModes = "11";
 
         #endregion
 
@@ -73,7 +73,7 @@ namespace CommandInterfaceConexIOD
                     case "RA":
                         return prefix + Format(m_analogOutputs[0]) + "," + Format(m_analogOutputs[1]);
                     case "CO":
-                        return prefix + ANALOG_OUTPUT_MODES;
+                        return prefix + m_analogOutputModes;
                     case "SB":
                         if (query)
                         {
