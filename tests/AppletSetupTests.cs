@@ -81,6 +81,7 @@ namespace Pelrevan.CONEXIOD.Tests
                 {
                     tabs.SelectedTab = page;
                     string active = applet.Form.AppletActiveTab();
+                    Assert.Equal(page.Text, active);
                     applet.Form.SetAppletActiveTab("About");
                     applet.Form.SetAppletActiveTab(active);
                     Assert.Same(page, tabs.SelectedTab);

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Concurrent;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Pelrevan.CONEXIOD.AppletToolBox;
 using Pelrevan.CONEXIOD.CommonApplet.AppletToolBox;
@@ -57,14 +60,44 @@ namespace Pelrevan.CONEXIOD.Tests
         }
 
         [Fact]
-        public void SlideVerticalMapsTheTrackLogarithmicallyOntoItsValue()
+        public void SlideVerticalMapsTheTrackLinearlyOntoItsValue()
         {
             using (SlideVertical slide = new SlideVertical())
             {
-                slide.Range = new Range(1, 10000);
                 slide.CursorEnabled = true;
-                Find<TrackBar>(slide).Value = 5000;
-                Assert.Equal(100, slide.Value, 6);
+                Find<TrackBar>(slide).Value = 7500;
+                Assert.Equal(5, slide.Value, 6);
+
+                slide.Value = -2.5;
+                Assert.Equal(3750, Find<TrackBar>(slide).Value);
+                Assert.Equal(-2.5, slide.Value, 6);
+            }
+        }
+
+        [Fact]
+        public void LedBlinksOnTheUiThreadAndFromOneThreadAfterARestart()
+        {
+            using (Form form = new Form())
+            {
+                Led led = new Led();
+                led.BlinkInterval = TimeSpan.FromMilliseconds(100);
+                form.Controls.Add(led);
+                form.Show();
+                AppletHarness.Pump(100);
+                int uiThread = Thread.CurrentThread.ManagedThreadId;
+                ConcurrentQueue<int> invalidations = new ConcurrentQueue<int>();
+                led.Invalidated += (s, e) => invalidations.Enqueue(Thread.CurrentThread.ManagedThreadId);
+
+                led.BlinkMode = Led.LedBlinkMode.Blink;
+                AppletHarness.Pump(20);
+                led.BlinkMode = Led.LedBlinkMode.None;
+                led.BlinkMode = Led.LedBlinkMode.Blink;
+                AppletHarness.Pump(1000);
+                led.BlinkMode = Led.LedBlinkMode.None;
+
+                Assert.All(invalidations, id => Assert.Equal(uiThread, id));
+                // One thread toggles every 50 ms, about 20 times in that second; two would double it.
+                Assert.InRange(invalidations.Count, 5, 30);
             }
         }
 

@@ -183,9 +183,8 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
 
         public string AppletActiveTab()
         {
-            // TabPage.ToString adds a type prefix to the page text, so callers get more than the
-            // tab title.
-            return this.tabControl.SelectedTab.ToString();
+            // The page text alone, so callers can compare it with the tab titles.
+            return this.tabControl.SelectedTab.Text;
         }
 
         /// <summary>

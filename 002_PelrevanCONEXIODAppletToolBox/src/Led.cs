@@ -50,14 +50,23 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         {
             if (on)
             {
-                e.Graphics.FillEllipse(new SolidBrush(onColor), Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+                using (SolidBrush brush = new SolidBrush(onColor))
+                {
+                    e.Graphics.FillEllipse(brush, Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+                }
             }
             else
             {
-                e.Graphics.FillEllipse(new SolidBrush(offColor), Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+                using (SolidBrush brush = new SolidBrush(offColor))
+                {
+                    e.Graphics.FillEllipse(brush, Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+                }
             }
 
-            e.Graphics.DrawEllipse(new Pen(Color.Black), Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+            using (Pen pen = new Pen(Color.Black))
+            {
+                e.Graphics.DrawEllipse(pen, Rectangle.Inflate(this.ClientRectangle, -margin, -margin));
+            }
         }
 
         /// <summary>
@@ -76,10 +85,27 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
 
         /// <summary>
         /// Called on Blink's background thread, once every half BlinkInterval, so each full
-        /// interval is one on phase and one off phase.
+        /// interval is one on phase and one off phase. The toggle and repaint are handed to the
+        /// UI thread.
         /// </summary>
         private void blink_Blinked()
         {
+            if (InvokeRequired)
+            {
+                if (IsHandleCreated && !IsDisposed)
+                {
+                    BeginInvoke(new VoidHandler(blink_Blinked));
+                }
+                return;
+            }
+
+            // A toggle handed over just before blinking stopped is dropped, so the led stays in
+            // its off phase.
+            if (blinkMode != LedBlinkMode.Blink)
+            {
+                return;
+            }
+
             on = !on;
             Invalidate();
         }
@@ -152,7 +178,7 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         /// <summary>
         /// Stored as whole milliseconds, so any fraction of a millisecond is dropped.
         /// </summary>
-        [DefaultValue(typeof(TimeSpan), "00:00:00.1000000")]
+        [DefaultValue(typeof(TimeSpan), "00:00:00.5000000")]
         public TimeSpan BlinkInterval
         {
             get
@@ -234,17 +260,24 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         private bool m_Blink;
         private System.Threading.Thread m_threadTrackingPosition;
 
+        /// <summary>
+        /// A thread left over from a Stop and Start within one sleep is no longer the current
+        /// one, so it raises nothing more and ends.
+        /// </summary>
         private void BlinkThread()
         {
-            while (m_Blink)
+            System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
+            while (m_Blink && m_threadTrackingPosition == thread)
             {
-                if (Blinked != null)
-                    Blinked();
+                VoidHandler blinked = Blinked;
+                if (blinked != null)
+                    blinked();
 
                 System.Threading.Thread.Sleep(BlinkInterval / 2);
 
-                if (Blinked != null)
-                    Blinked();
+                blinked = Blinked;
+                if (blinked != null && m_Blink && m_threadTrackingPosition == thread)
+                    blinked();
 
                 System.Threading.Thread.Sleep(BlinkInterval / 2);
             }

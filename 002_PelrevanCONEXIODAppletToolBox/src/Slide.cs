@@ -46,6 +46,8 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
 
                 gr.CopyFromScreen(this.PointToScreen(new Point(-2, -2)), new Point(0, 0), size);
                 trackBar1.BackColor = bitmap.GetPixel(0, 0);
+                gr.Dispose();
+                bitmap.Dispose();
 
                 painted = true;
             }

@@ -48,27 +48,29 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
 
                 gr.CopyFromScreen(this.PointToScreen(new Point(-2, -2)), new Point(0, 0), size);
                 trackBar1.BackColor = bitmap.GetPixel(0, 0);
+                gr.Dispose();
+                bitmap.Dispose();
 
                 painted = true;
             }
         }
 
         /// <summary>
-        /// Logarithmic mapping. With range 1..10000, track position 5000 gives exp(0 + 0.5 * ln
-        /// 10000) = 100. Math.Log needs both bounds above zero.
+        /// Linear mapping, the inverse of Value's placement. With range -10..10, track position
+        /// 7500 gives -10 + 0.75 * 20 = 5.
         /// </summary>
         private void trackBar1_ValueChanged(object sender, EventArgs e)
         {
             int trackMin = trackBar1.Minimum;
             int trackMax = trackBar1.Maximum;
-            double Start = Math.Log(range.Minimum);
-            double End = Math.Log(range.Maximum);
+            double Start = range.Minimum;
+            double End = range.Maximum;
             double scale = (End - Start) / (trackMax - trackMin);
 
             // Only an enabled thumb drives the value. When disabled, val keeps what Value last
             // set.
             if (CursorEnabled)
-                val = Math.Exp(Start + scale * ((double)trackBar1.Value - trackMin));
+                val = Start + scale * ((double)trackBar1.Value - trackMin);
 
             if (ValueVisible)
                 labelValue.Text = val.ToString("F4");
@@ -87,12 +89,12 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         {
             int trackMin = trackBar1.Minimum;
             int trackMax = trackBar1.Maximum;
-            double Start = Math.Log(range.Minimum);
-            double End = Math.Log(range.Maximum);
+            double Start = range.Minimum;
+            double End = range.Maximum;
             double scale = (End - Start) / (trackMax - trackMin);
 
             if (CursorEnabled)
-                val = Math.Exp(Start + scale * ((double)trackBar1.Value - trackMin));
+                val = Start + scale * ((double)trackBar1.Value - trackMin);
 
             if (ValueVisible)
                 labelValue.Text = val.ToString("F4");
