@@ -126,8 +126,8 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
             }
             else
             {
-                string m_msg = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " - ";
-                listBoxStatus.Items.Add(m_msg + status);
+                string timeStamp = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") + " - ";
+                listBoxStatus.Items.Add(timeStamp + status);
                 // Scrolls so the newest line stays visible.
                 listBoxStatus.TopIndex = listBoxStatus.Items.Count - 1;
             }

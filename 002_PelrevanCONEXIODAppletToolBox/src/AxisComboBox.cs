@@ -80,7 +80,6 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
 
         public void Fill()
         {
-            int id;
             string partNumber, firmwareVersion, errorMessage;
 
             Reseted();
@@ -90,7 +89,7 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
             int nb = 3;
             for (int i = 0; i < nb; ++i)
             {
-                if ((id = m_device.GetAxisInformations(i + 1, out partNumber, out firmwareVersion, out errorMessage)) == 0)
+                if (m_device.GetAxisInformations(i + 1, out partNumber, out firmwareVersion, out errorMessage) == 0)
                     Insert(i, string.Format("{0}: {1} {2}", i + 1, partNumber, firmwareVersion));
                 else
                     Insert(i, string.Format("{0}: {1}", i + 1, errorMessage));

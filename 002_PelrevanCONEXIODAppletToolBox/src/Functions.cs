@@ -69,17 +69,17 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
             foreach (MouseButtons btn in System.Enum.GetValues(typeof(MouseButtons)))
             {
                 // Create a dictionary for mouse events
-                Dictionary<MouseParametersMouseEvent, MouseEventHandler> cmememe = new Dictionary<MouseParametersMouseEvent, MouseEventHandler>();
+                Dictionary<MouseParametersMouseEvent, MouseEventHandler> buttonEvents = new Dictionary<MouseParametersMouseEvent, MouseEventHandler>();
 
                 // Loop through each type of mouse events
                 foreach (MouseParametersMouseEvent mme in System.Enum.GetValues(typeof(MouseParametersMouseEvent)))
                 {
                     // Add an entry in for dictionary for each event
-                    cmememe.Add(mme, null);
+                    buttonEvents.Add(mme, null);
                 }
 
                 // Add the dictionary to the collection with the button as the lookup key
-                mouseEvents.Add(btn, cmememe);
+                mouseEvents.Add(btn, buttonEvents);
             }
 
             // Mouse event hookups

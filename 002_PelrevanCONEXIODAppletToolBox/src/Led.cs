@@ -257,8 +257,8 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
     {
         public event VoidHandler Blinked;
         public int BlinkInterval = 500;
-        private bool m_Blink;
-        private System.Threading.Thread m_threadTrackingPosition;
+        private bool m_blinking;
+        private System.Threading.Thread m_blinkThread;
 
         /// <summary>
         /// A thread left over from a Stop and Start within one sleep is no longer the current
@@ -267,7 +267,7 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         private void BlinkThread()
         {
             System.Threading.Thread thread = System.Threading.Thread.CurrentThread;
-            while (m_Blink && m_threadTrackingPosition == thread)
+            while (m_blinking && m_blinkThread == thread)
             {
                 VoidHandler blinked = Blinked;
                 if (blinked != null)
@@ -276,7 +276,7 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
                 System.Threading.Thread.Sleep(BlinkInterval / 2);
 
                 blinked = Blinked;
-                if (blinked != null && m_Blink && m_threadTrackingPosition == thread)
+                if (blinked != null && m_blinking && m_blinkThread == thread)
                     blinked();
 
                 System.Threading.Thread.Sleep(BlinkInterval / 2);
@@ -286,13 +286,13 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         public void Start()
         {
             // Repeated calls while running start no second thread.
-            if (!m_Blink)
+            if (!m_blinking)
             {
-                m_Blink = true;
-                m_threadTrackingPosition = new System.Threading.Thread(BlinkThread);
+                m_blinking = true;
+                m_blinkThread = new System.Threading.Thread(BlinkThread);
                 // Background, so the thread does not keep the process alive at exit.
-                m_threadTrackingPosition.IsBackground = true;
-                m_threadTrackingPosition.Start();
+                m_blinkThread.IsBackground = true;
+                m_blinkThread.Start();
             }
         }
 
@@ -301,7 +301,7 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         /// </summary>
         public void Stop()
         {
-            m_Blink = false;
+            m_blinking = false;
         }
     }
 }

@@ -225,7 +225,7 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
             {
                 val = value;
 
-                labelValue.Text = value. ToString("F4");
+                labelValue.Text = value.ToString("F4");
 
                 trackBar1.Value = (int)((trackBar1.Maximum - trackBar1.Minimum) * (value - range.Minimum) / (range.Maximum - range.Minimum));
             }

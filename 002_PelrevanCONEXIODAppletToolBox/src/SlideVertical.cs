@@ -63,14 +63,14 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         {
             int trackMin = trackBar1.Minimum;
             int trackMax = trackBar1.Maximum;
-            double Start = range.Minimum;
-            double End = range.Maximum;
-            double scale = (End - Start) / (trackMax - trackMin);
+            double start = range.Minimum;
+            double end = range.Maximum;
+            double scale = (end - start) / (trackMax - trackMin);
 
             // Only an enabled thumb drives the value. When disabled, val keeps what Value last
             // set.
             if (CursorEnabled)
-                val = Start + scale * ((double)trackBar1.Value - trackMin);
+                val = start + scale * (trackBar1.Value - trackMin);
 
             if (ValueVisible)
                 labelValue.Text = val.ToString("F4");
@@ -89,12 +89,12 @@ namespace Pelrevan.CONEXIOD.AppletToolBox
         {
             int trackMin = trackBar1.Minimum;
             int trackMax = trackBar1.Maximum;
-            double Start = range.Minimum;
-            double End = range.Maximum;
-            double scale = (End - Start) / (trackMax - trackMin);
+            double start = range.Minimum;
+            double end = range.Maximum;
+            double scale = (end - start) / (trackMax - trackMin);
 
             if (CursorEnabled)
-                val = Start + scale * ((double)trackBar1.Value - trackMin);
+                val = start + scale * (trackBar1.Value - trackMin);
 
             if (ValueVisible)
                 labelValue.Text = val.ToString("F4");
