@@ -729,8 +729,7 @@ namespace Pelrevan.CONEXIOD
         {
             // This sends the raw command straight through, with no connection check and no error
             // handling. The return value is the interface's result code, where 0 means success.
-            int writeResult = m_ConexInterface.WriteToInstrument(command, ref response);
-            return writeResult;
+            return m_ConexInterface.WriteToInstrument(command, ref response);
         }
 
 
@@ -773,7 +772,7 @@ namespace Pelrevan.CONEXIOD
                         // because the loop stops after four entries.
                         if (j >= 0)
                         {
-                            m_currentDigitalInputs[i] = (stringToConvert[j] == '0') ? false : true;
+                            m_currentDigitalInputs[i] = stringToConvert[j] != '0';
                         }
                         else
                         {
@@ -869,7 +868,7 @@ namespace Pelrevan.CONEXIOD
                     {
                         if (j >= 0)
                         {
-                            m_currentDigitalOutputs[i] = (stringToConvert[j] == '0') ? false : true;
+                            m_currentDigitalOutputs[i] = stringToConvert[j] != '0';
                         }
                         else
                         {
@@ -1079,7 +1078,7 @@ namespace Pelrevan.CONEXIOD
             try
             {
                 string controllerError = string.Empty;
-                string omCommandToSend = string.Empty;
+                string reportedError = string.Empty;
 
                 //TB command
                 int queryResult = this.m_ConexInterface.TB(m_controllerAddress, string.Empty, out controllerError, out strErrorString);
@@ -1091,7 +1090,7 @@ namespace Pelrevan.CONEXIOD
                     // success.
                     if (!controllerError.Contains("@"))
                     {
-                        omCommandToSend = controllerError;
+                        reportedError = controllerError;
                     }
                 }
                 else
@@ -1101,7 +1100,7 @@ namespace Pelrevan.CONEXIOD
 
                 // This returns an empty string both when there is no error and when the TB query
                 // itself failed. The failure is logged through UpdateErrorMessage instead.
-                return omCommandToSend;
+                return reportedError;
             }
            
             catch (Exception ex)
@@ -1136,11 +1135,10 @@ namespace Pelrevan.CONEXIOD
 
                     if (!string.IsNullOrEmpty(controllerState))
                     {
-                        // ControllerState10 is 16, so this is used here as the number base, not as
-                        // a state. For example, the reply "32" parses to 50, which equals
-                        // ControllerState32. If the reply is not valid hexadecimal, the exception
-                        // is caught below and the previous state is kept.
-                        m_controllerState = Convert.ToInt32(controllerState, DeviceInterface.ControllerState10);
+                        // The state is hexadecimal text. For example, the reply "32" parses to 50,
+                        // which equals ControllerState32. If the reply is not valid hexadecimal, the
+                        // exception is caught below and the previous state is kept.
+                        m_controllerState = Convert.ToInt32(controllerState, 16);
                     }
                 }
                 else
