@@ -16,7 +16,7 @@ namespace Pelrevan.CONEXIOD
         private ListBox listBoxCommandHistory;
         private RichTextBox richTextBoxResponse;
         private TextBox textBoxCommand;
-        private Label labelCmdhistotry;
+        private Label labelCmdHistory;
         private Button buttonSendFileCmdsX;
         private Button buttonClear;
         private Button buttonSend;
@@ -60,7 +60,7 @@ namespace Pelrevan.CONEXIOD
             this.listBoxCommandHistory = new ListBox();
             this.richTextBoxResponse = new RichTextBox();
             this.textBoxCommand = new TextBox();
-            this.labelCmdhistotry = new Label();
+            this.labelCmdHistory = new Label();
             this.buttonSendFileCmdsX = new Button();
             this.buttonClear = new Button();
             this.buttonSend = new Button();
@@ -121,7 +121,7 @@ namespace Pelrevan.CONEXIOD
             this.tabPageDiagnostics.Controls.Add(this.listBoxCommandHistory);
             this.tabPageDiagnostics.Controls.Add(this.richTextBoxResponse);
             this.tabPageDiagnostics.Controls.Add(this.textBoxCommand);
-            this.tabPageDiagnostics.Controls.Add(this.labelCmdhistotry);
+            this.tabPageDiagnostics.Controls.Add(this.labelCmdHistory);
             this.tabPageDiagnostics.Controls.Add(this.buttonSendFileCmdsX);
             this.tabPageDiagnostics.Controls.Add(this.buttonClear);
             this.tabPageDiagnostics.Controls.Add(this.buttonSend);
@@ -171,13 +171,13 @@ namespace Pelrevan.CONEXIOD
             this.textBoxCommand.TabIndex = 1;
             this.textBoxCommand.TextChanged += new System.EventHandler(this.textBoxCommand_TextChanged);
             // 
-            // labelCmdhistotry
+            // labelCmdHistory
             // 
-            this.labelCmdhistotry.Location = new System.Drawing.Point(9, 66);
-            this.labelCmdhistotry.Name = "labelCmdhistotry";
-            this.labelCmdhistotry.Size = new System.Drawing.Size(100, 13);
-            this.labelCmdhistotry.TabIndex = 14;
-            this.labelCmdhistotry.Text = "Command History :";
+            this.labelCmdHistory.Location = new System.Drawing.Point(9, 66);
+            this.labelCmdHistory.Name = "labelCmdHistory";
+            this.labelCmdHistory.Size = new System.Drawing.Size(100, 13);
+            this.labelCmdHistory.TabIndex = 14;
+            this.labelCmdHistory.Text = "Command History :";
             // 
             // buttonSendFileCmdsX
             // 

@@ -1,4 +1,4 @@
-namespace  Pelrevan.CONEXIOD
+namespace Pelrevan.CONEXIOD
 {
     using System;
     using System.Collections.Generic;
@@ -7,7 +7,7 @@ namespace  Pelrevan.CONEXIOD
     using System.Drawing;
     using System.IO;
     using System.Linq;
-    using  System.Reflection;
+    using System.Reflection;
     using System.Text;
     using System.Windows.Forms;
     using Diagnostics.Logging.Applet;
@@ -92,11 +92,11 @@ namespace  Pelrevan.CONEXIOD
                 string appletName = m_strAppletName;
 
                 //Replace windows restricted filename characters,  \/:*?<>| ,   with an underscore.
-                Char[] wrc = { '\\', '/', ':', '*', '?', '<', '>', '|'};
+                Char[] restrictedChars = { '\\', '/', ':', '*', '?', '<', '>', '|'};
 
                 // Applet name characters that Windows forbids in file names become "_", so the
                 // name can be part of the config file name.
-                foreach (Char c in wrc)
+                foreach (Char c in restrictedChars)
                 {
                     appletName = appletName.Replace(c, '_');
                 }
@@ -889,11 +889,11 @@ namespace  Pelrevan.CONEXIOD
             {
                 this.listViewAbout.Items.Clear();
 
-                System.Reflection.Assembly tendAsm = this.GetType().Assembly;
-                string asmVersion = tendAsm.GetName().Version.ToString();
-                string asmCopyright = ((AssemblyCopyrightAttribute)tendAsm.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false)[0]).Copyright;
-                string asmTitle = ((AssemblyTitleAttribute)tendAsm.GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0]).Title;
-                string asmFileVersion = ((AssemblyFileVersionAttribute)tendAsm.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false)[0]).Version;
+                System.Reflection.Assembly appletAssembly = this.GetType().Assembly;
+                string asmVersion = appletAssembly.GetName().Version.ToString();
+                string asmCopyright = ((AssemblyCopyrightAttribute)appletAssembly.GetCustomAttributes(typeof(AssemblyCopyrightAttribute), false)[0]).Copyright;
+                string asmTitle = ((AssemblyTitleAttribute)appletAssembly.GetCustomAttributes(typeof(AssemblyTitleAttribute), false)[0]).Title;
+                string asmFileVersion = ((AssemblyFileVersionAttribute)appletAssembly.GetCustomAttributes(typeof(AssemblyFileVersionAttribute), false)[0]).Version;
 
                 // Must run before the rows are built, because it fills the assembly name and
                 // version arrays.
@@ -917,12 +917,12 @@ namespace  Pelrevan.CONEXIOD
                 aboutDataGridTable.Rows.Add(Properties.Resources.Supported_Models, m_configManager.Config.Models.InstrumentInfo.InstrumentType);
                 if (m_ConexDevice != null && m_ConexDevice.IsOpened)
                 {
-                    string ControllerVersion = m_ConexDevice.ControllerVersion;
+                    string controllerVersion = m_ConexDevice.ControllerVersion;
                     // An empty controller version adds no row. The instrument key row is still
                     // added.
-                    if (ControllerVersion != string.Empty)
+                    if (controllerVersion != string.Empty)
                     {
-                        aboutDataGridTable.Rows.Add(Properties.Resources.Controller_Version, ControllerVersion.Trim());
+                        aboutDataGridTable.Rows.Add(Properties.Resources.Controller_Version, controllerVersion.Trim());
                     }
                     aboutDataGridTable.Rows.Add(Properties.Resources.Instrument_Key, m_ConexDevice.InstrumentKey.Trim());
                 }
